@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Turns this object each frame so its right axis points at the mouse.
+/// </summary>
+public class rotator : MonoBehaviour {
+    void Update()
+    {
+        // Relies on a camera tagged MainCamera.
+        Vector3 direction = Camera.main.ScreenToWorldPoint(Input.mousePosition) - new Vector3(transform.position.x, transform.position.y, transform.position.z);
+        float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+        transform.rotation = Quaternion.Euler (0f, 0f, angle);
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker behaviour; trash is recognised by its "Trash" tag elsewhere.
+/// </summary>
+public class trash : MonoBehaviour
+{
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}
