@@ -41,8 +41,7 @@ public class gameManager : MonoBehaviour
         time = timeRemaining;
         dead = false;
         _light.intensity = minIntensity;
-        // Each call starts another timer coroutine; calling twice in a round drains time twice as
-        // fast.
+        // Starts the round's one timer; ResetGame stops it when the menu comes back.
         StartCoroutine(timer());
     }
 
@@ -54,6 +53,7 @@ public class gameManager : MonoBehaviour
     }
 
     public void ResetGame() {
+        StopAllCoroutines();
         sceneManager.Instance.loadMenu();
         AudioManager.Instance.Play("theme");
         time = timeRemaining;

@@ -15,9 +15,8 @@ public class trashSpawner : MonoBehaviour
 
     public void spawn() {
    
-        // Upper bound is exclusive, so only prefabs 0 to 3 are used; the array needs at least four
-        // entries.
-        int trashIndex = Random.Range(0, 4);
+        // Upper bound is exclusive, so any prefab of the array can be picked.
+        int trashIndex = Random.Range(0, trash.Length);
         int initiatorPointX = Random.Range(-10, 86);
         int initiatorPointY = Random.Range(20, -39);
 

@@ -81,6 +81,7 @@ public class uiManager : MonoBehaviour
     }
 
     public void Resume() {
+        paused = false;
         Time.timeScale = 1;
         stopTime = false;
         PauseScreen.SetActive(false);
