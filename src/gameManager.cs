@@ -64,8 +64,8 @@ public class gameManager : MonoBehaviour
         // Stops looping once dead is set, which Die does when time goes below zero.
         while (!dead) {
             time -= Time.deltaTime;
-            // Waits one frame's worth of scaled time, so the countdown halts while timeScale is 0.
-            yield return new WaitForSeconds(Time.deltaTime);
+            // Waits one frame; deltaTime is scaled, so the countdown halts while timeScale is 0.
+            yield return null;
             // Light follows remaining time, e.g. 15 seconds gives intensity 1.5 and 5 seconds
             // gives 0.5.
             _light.intensity = time / 10f;

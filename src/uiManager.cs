@@ -74,7 +74,7 @@ public class uiManager : MonoBehaviour
 
     public void Pause() {
         stopTime = true;
-        // Zero timeScale freezes physics and the energy timer's scaled waits.
+        // Zero timeScale freezes physics and the energy timer's scaled time.
         Time.timeScale = 0;
         PauseScreen.SetActive(true);
         print("game paused");

@@ -49,6 +49,10 @@ public class GameTests
         Assert.Contains("energy remaining : 5", s);
         Assert.Equal(game.time / 10, game._light.intensity, 0.01);
         Assert.Equal(1, Count(s, "play tick"));
+        // Frames of varying length: the countdown keeps to the time that has passed.
+        var left = game.time;
+        for (int i = 0; i < 21; i++) { Time.timeScale = 1 - i % 2 * 0.5f; Play("wait 0.02"); }
+        Assert.Equal(left - 0.32, game.time, 0.001);
         s = Play("wait 5.5");
         Assert.Equal(5, Count(s, "play tick"));
         Assert.Matches("(?s)play death.*play theme.*scene 0 \\| menu on hud off pause off \\| trash collected : 0 \\| energy remaining : 6", s);
