@@ -20,7 +20,7 @@ public class trashSpawner : MonoBehaviour
         int initiatorPointX = Random.Range(-10, 86);
         int initiatorPointY = Random.Range(20, -39);
 
-        GameObject go = Instantiate<GameObject>(trash[trashIndex], new Vector3(initiatorPointX, initiatorPointY, 0), Quaternion.identity);
+        GameObject go = Instantiate(trash[trashIndex], new Vector3(initiatorPointX, initiatorPointY, 0), Quaternion.identity);
         go.transform.SetParent(transform, true);
     }
 }
