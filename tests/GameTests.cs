@@ -36,13 +36,13 @@ public class GameTests
     }
 
     [Fact]
-    public void J1_StartLoadsTheRoundWithHudAndEnergy() {
+    public void StartLoadsTheRoundWithHudAndEnergy() {
         gameManager.Instance.timeRemaining = 20;
         Assert.Contains("scene 1 | menu off hud on pause off | trash collected : 0 | energy remaining : 20", Play("start"));
     }
 
     [Fact]
-    public void J2_EnergyCountsDownTicksAndDies() {
+    public void EnergyCountsDownTicksAndDies() {
         var game = gameManager.Instance;
         game.timeRemaining = 6;
         var s = Play("start", "wait 1");
@@ -59,7 +59,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J3_VehicleDrivesFacesTheInputAndBrakesOnce() {
+    public void VehicleDrivesFacesTheInputAndBrakesOnce() {
         var s = Play("start", "move 1 0", "wait 1");
         Assert.InRange(Count(s, "play vn"), 9, 11);
         Assert.Matches("player \\(4\\.\\d\\d, 0\\.00\\) facing \\(1\\.00, -?0\\.00\\)", s);
@@ -69,12 +69,12 @@ public class GameTests
     }
 
     [Fact]
-    public void J4_GunTurnsToTheMouse() {
+    public void GunTurnsToTheMouse() {
         Assert.Contains("gun 90 ray white", Play("start", "aim 0 10"));
     }
 
     [Fact]
-    public void J5_GravityGunPullsHoldsAndLaunches() {
+    public void GravityGunPullsHoldsAndLaunches() {
         Play("start");
         var piece = Piece(6, 0);
         var s = Play("aim 10 0", "fire1 on", "wait 2");
@@ -102,7 +102,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J6_TrashSpawnsEveryGapInTheAreaUnderTheSpawner() {
+    public void TrashSpawnsEveryGapInTheAreaUnderTheSpawner() {
         Play("start", "wait 4.9");
         Assert.Empty(Engine.Live<trash>());
         Play("wait 5.2");
@@ -116,7 +116,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J7_DeliveredTrashCountsOnceAndAddsEnergy() {
+    public void DeliveredTrashCountsOnceAndAddsEnergy() {
         Play("start");
         var before = gameManager.Instance.time;
         Piece(0, -8);
@@ -129,7 +129,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_EscapePausesAndResumesInARoundOnly() {
+    public void EscapePausesAndResumesInARoundOnly() {
         Assert.Contains("scene 0 | menu on hud off pause off", Play("esc"));
         Assert.Matches("game paused\n.*pause on .* timeScale 0", Play("start", "wait 1", "esc"));
         var frozen = gameManager.Instance.time;
@@ -143,7 +143,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_QuitEndsTheProgram() {
+    public void QuitEndsTheProgram() {
         Console.SetIn(new StringReader("start\nquit\nstart\n"));
         Program.Main();
         var s = output.ToString();
@@ -152,7 +152,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_FirstManagersOutliveSceneLoads() {
+    public void FirstManagersOutliveSceneLoads() {
         var first = new object[] { AudioManager.Instance, gameManager.Instance, uiManager.Instance, sceneManager.Instance, constantObjects.Instance };
         var s = Play("start", "menu", "wait 1");
         Assert.Equal(first, new object[] { AudioManager.Instance, gameManager.Instance, uiManager.Instance, sceneManager.Instance, constantObjects.Instance });
@@ -164,7 +164,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_SoundsByName() {
+    public void SoundsByName() {
         var audio = AudioManager.Instance;
         audio.Play("tvn");
         audio.Play_d("death", 2);
@@ -181,7 +181,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_CarIsPushedAlongItsUpAxisAndTurns() {
+    public void CarIsPushedAlongItsUpAxisAndTurns() {
         Play("wait 0.02");
         var car = new GameObject("car");
         var body = car.AddComponent<Rigidbody2D>();
@@ -198,7 +198,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_ResetGameBringsBackTheMenuStateAndStopsTheTimer() {
+    public void ResetGameBringsBackTheMenuStateAndStopsTheTimer() {
         Play("start", "wait 1");
         gameManager.Instance.battery.collectedTrash = 3;
         gameManager.Instance.ResetGame();
